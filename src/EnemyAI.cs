@@ -48,7 +48,7 @@ public class EnemyAI : MonoBehaviour {
 	private bool twoAlive;
 	private bool low = true;
 	private UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
-	private int minDistance = 200;
+	private float minDistance;
 	private Transform closest;
 	private object hitColliders;
 	public Vector3 center;
@@ -141,15 +141,13 @@ public class EnemyAI : MonoBehaviour {
 			if(player1alive)
 				if(player2alive)
 				{
+					// minDistance is reset each frame, so the target is the nearer hero now.
+					minDistance = 200;
 					foreach(GameObject i in arr){
 						var dist = Vector3.Distance(gameObject.transform.position, i.transform.position);
-						// minDistance is never reset between frames, so closest only changes when
-						// a player comes nearer than the smallest distance seen so far. For
-						// example, at 5 and then 8 units, the target stays on the first one.
 						if(dist < minDistance){
 						closest = i.transform;
-						// The cast truncates, so a distance of 4.9 stores 4.
-						minDistance = (int)dist;
+						minDistance = dist;
 						}
 					}
 					target = closest;

@@ -23,6 +23,7 @@ public class EnmBullet : MonoBehaviour
 	public virtual void Start()
 	{
 		lastPos = projectile.position;
+		StartCoroutine(Wait());
 	}
 
 	public virtual void Update()
