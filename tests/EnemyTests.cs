@@ -123,7 +123,7 @@ public class EnemyTests : Level
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void RangedEnemyShootsOnceWithinEightUnitsUnlessMadeDuringTheBoss(bool bossEnabled)
+	public void RangedEnemyShootsWithinEightUnitsUnlessMadeDuringTheBoss(bool bossEnabled)
 	{
 		camera.bossEnabled = bossEnabled;
 		Hero(1, 0);

@@ -162,8 +162,8 @@ public class SceneTests : Level
 		Run(0.02f);
 		source.SendMessage("Death");
 		source.SendMessage("Swing");
-		Assert.Equal("Death1", source.played[0].clip.name);
-		Assert.StartsWith("Swing", source.played[1].clip.name);
+		Assert.Equal("Death1", Played(source)[0]);
+		Assert.StartsWith("Swing", Played(source)[1]);
 		Assert.All(source.played, p => Assert.Equal(0.5f, p.volumeScale));
 	}
 
