@@ -130,6 +130,7 @@ public static class Program
 		Make("Restart", "Untagged", 0, 0, 0).AddComponent<Restart>();
 
 		float nextStrike = 0, bossDown = 0;
+		int sounds = 0;
 		for (int frame = 0; frame < 50 * 150 && (bossDown == 0 || clock < bossDown + 3); frame++)
 		{
 			if (frame == 1) sfx.SendMessage("Click");
@@ -168,11 +169,8 @@ public static class Program
 			}
 			Report("bullet", GameObject.FindWithTag("Bullet") == null ? "none" : "flying");
 			Report("health drop", drop == null ? "taken" : "waiting");
-			while (seen.Count(s => s.Key.StartsWith("sound ")) < speaker.played.Count)
-			{
-				var sound = speaker.played[seen.Count(s => s.Key.StartsWith("sound "))];
-				Report("sound " + seen.Count(s => s.Key.StartsWith("sound ")), sound.clip.name + " at volume " + sound.volumeScale);
-			}
+			for (; sounds < speaker.played.Count; sounds++)
+				Report("sound " + sounds, speaker.played[sounds].clip.name + " at volume " + speaker.played[sounds].volumeScale);
 			Report("music", levelMusic.activeSelf ? "level" : bossMusic.activeSelf ? "boss" : bossMusic2.activeSelf ? "boss 2" : "none");
 			Report("boss fight", end.bossEnabled);
 			Report("boss bar shown", bar.activeSelf);
