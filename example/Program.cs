@@ -137,10 +137,10 @@ public static class Program
 			bool strike = clock >= nextStrike && Time.timeScale == 1;
 			if (strike) nextStrike = clock + 1;
 			Input.anyKey = strike || intro.waited && Time.timeScale < 1;
+			List<GameObject> foes = enemies.Append(boss).Where(e => e.activeInHierarchy && !e.GetComponent<Health>().dead).ToList();
 			foreach (GameObject hero in heroes.Where(h => h.GetComponent<PlayerHeath>().health > 0))
 			{
 				bool p2 = hero.tag == "Player2";
-				List<GameObject> foes = enemies.Append(boss).Where(e => e.activeInHierarchy && !e.GetComponent<Health>().dead).ToList();
 				GameObject near = foes.OrderBy(e => Vector3.Distance(e.transform.position, hero.transform.position)).FirstOrDefault();
 				float distance = near == null ? 100 : Vector3.Distance(near.transform.position, hero.transform.position);
 				if (distance > 2.5f && hero.transform.position.x < wall.transform.position.x - end.closetowall)

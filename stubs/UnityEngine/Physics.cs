@@ -24,26 +24,29 @@ namespace UnityEngine
 
 		internal bool Contains(Vector3 point)
 		{
-			return Enumerable.Range(0, 3).All(i => Low[i] <= point[i] && point[i] <= High[i]);
+			Vector3 low = Low, high = High;
+			return Enumerable.Range(0, 3).All(i => low[i] <= point[i] && point[i] <= high[i]);
 		}
 
 		internal bool Overlaps(BoxCollider other)
 		{
-			return Enumerable.Range(0, 3).All(i => Low[i] < other.High[i] && other.Low[i] < High[i]);
+			Vector3 low = Low, high = High, otherLow = other.Low, otherHigh = other.High;
+			return Enumerable.Range(0, 3).All(i => low[i] < otherHigh[i] && otherLow[i] < high[i]);
 		}
 
 		// The distance along the unit direction at which the ray enters the box, or -1.
 		internal float Entry(Vector3 origin, Vector3 direction)
 		{
+			Vector3 low = Low, high = High;
 			float near = 0, far = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
 				if (direction[i] == 0)
 				{
-					if (origin[i] < Low[i] || origin[i] > High[i]) return -1;
+					if (origin[i] < low[i] || origin[i] > high[i]) return -1;
 					continue;
 				}
-				float a = (Low[i] - origin[i]) / direction[i], b = (High[i] - origin[i]) / direction[i];
+				float a = (low[i] - origin[i]) / direction[i], b = (high[i] - origin[i]) / direction[i];
 				near = System.Math.Max(near, System.Math.Min(a, b));
 				far = System.Math.Min(far, System.Math.Max(a, b));
 			}
