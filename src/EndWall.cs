@@ -65,7 +65,7 @@ public class EndWall : MonoBehaviour {
 		
 		// Single-player with player 1, or player 2 dead in co-op: the trigger then depends only on
 		// player 1 reaching within closetowall of this wall's x.
-		if(players == 1 && firstPlayer == 1 || !player2alive)
+		if(players == 1 && firstPlayer == 1 || players == 2 && !player2alive)
 			if((transform.position.x - player1.transform.position.x) <= closetowall)
 				if(bossEnabled == false && detected == false)
 				{
@@ -75,7 +75,7 @@ public class EndWall : MonoBehaviour {
 				}
 		// Mirror of the branch above for player 2. If both players are dead in co-op, both
 		// branches can fire, but bossEnabled stops a second spawn.
-		if(players == 1 && firstPlayer == 2 || !player1alive)
+		if(players == 1 && firstPlayer == 2 || players == 2 && !player1alive)
 			if((transform.position.x - player2.transform.position.x) <= closetowall)
 				if(bossEnabled == false && detected == false)
 				{

@@ -71,6 +71,18 @@ public class FlowTests : Level
 		Assert.True(wall.bossEnabled);
 	}
 
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void EndWallInSinglePlayRunsOnOnceTheOnlyHeroDies(int player)
+	{
+		PlayerPrefs.SetFloat("firstPlayer", player);
+		EndWall wall = Wall();
+		Hero(player, 0).GetComponent<PlayerHeath>().health = 0;
+		Run(0.1f);
+		Assert.False(wall.bossEnabled);
+	}
+
 	[Fact]
 	public void EndWallHoldsWhileTheCameraDetects()
 	{
