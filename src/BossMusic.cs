@@ -12,6 +12,7 @@ public class BossMusic : MonoBehaviour
 	public bool bossEnabled;
 	public bool nonlooping;
 	GameObject bossWall;
+	bool nextTrackStarted;
 
 	public virtual void Start()
 	{
@@ -33,11 +34,13 @@ public class BossMusic : MonoBehaviour
 		}
 		if (bossEnabled)
 		{
-			bossMusic.SetActive(true);
-			// nonlooping starts a coroutine every frame while the boss is active, each switching
-			// to bossMusic2 after 58 seconds.
-			if (nonlooping)
+			if (!nextTrackStarted)
+				bossMusic.SetActive(true);
+			// nonlooping starts one coroutine, switching to bossMusic2 after 58 seconds; from
+			// then on bossMusic stays off.
+			if (nonlooping && !nextTrackStarted)
 			{
+				nextTrackStarted = true;
 				StartCoroutine(nextTrack());
 			}
 		}

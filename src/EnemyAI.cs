@@ -106,15 +106,14 @@ public class EnemyAI : MonoBehaviour {
 	{
 		var stopAtTwo = true;
 		// OverlapSphere also returns this enemy's own collider. Each Enemy-tagged hit adds 0.5, so
-		// enemies == 1 means two tagged colliders; above 1, movement stops.
+		// enemies == 1 means two tagged colliders; above 1, movement stops, and at 1 or less it
+		// resumes.
 		hitColliders = Physics.OverlapSphere(this.transform.position, radius);
 		enemies = 0;
 		Scan();
-		// A value that is neither above 1 nor equal to 1 leaves canMove as it was in the last
-		// frame.
 		if(enemies > 1)
 			canMove = false;
-		if(enemies == 1)
+		if(enemies <= 1)
 			canMove = true;
 		
 		if(players == 2 || firstPlayer == 1)
@@ -142,7 +141,7 @@ public class EnemyAI : MonoBehaviour {
 				if(player2alive)
 				{
 					// minDistance is reset each frame, so the target is the nearer hero now.
-					minDistance = 200;
+					minDistance = Mathf.Infinity;
 					foreach(GameObject i in arr){
 						var dist = Vector3.Distance(gameObject.transform.position, i.transform.position);
 						if(dist < minDistance){
@@ -302,6 +301,8 @@ public class EnemyAI : MonoBehaviour {
 			
 			animator.SetBool("Anim", false);	
 		}
+			else
+				StartCoroutine("CoolDown", 2f);
 	}
 	
 	public IEnumerator CoolDown (float someParameter) 
@@ -378,7 +379,7 @@ public class EnemyAI : MonoBehaviour {
 				if(playerhit == false)
 				{
 					Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
-					Hit1.collider.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
+					Hit1.collider.gameObject.SendMessage("knockright", SendMessageOptions.DontRequireReceiver);
 				}
 	
 		if(frontAttack == stopAtTwo)
@@ -429,7 +430,7 @@ public class EnemyAI : MonoBehaviour {
 				if(playerhit == false)
 				{
 					Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
-					Hit1.collider.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
+					Hit1.collider.gameObject.SendMessage("knockright", SendMessageOptions.DontRequireReceiver);
 				}
 	
 		if(frontAttack == stopAtTwo)
@@ -492,16 +493,16 @@ public class EnemyAI : MonoBehaviour {
 			
 			if(frontAttack == stopAtTwo)
 			{
-				// The force scales with frame time, so the bullet speed changes with the frame
-				// rate at the moment of firing.
-				bullet.GetComponent<Rigidbody>().AddForce(transform.right * -1 *shootForce * Time.deltaTime);	
+				// The force is scaled by the fixed physics step, so the bullet speed does not
+				// change with the frame rate.
+				bullet.GetComponent<Rigidbody>().AddForce(transform.right * -1 *shootForce * Time.fixedDeltaTime);	
 				
 				StartCoroutine(RangedAfter());
 			}
 			
 			if(frontAttack == false)
 			{
-				bullet.GetComponent<Rigidbody>().AddForce(transform.right * shootForce * Time.deltaTime);
+				bullet.GetComponent<Rigidbody>().AddForce(transform.right * shootForce * Time.fixedDeltaTime);
 				
 				StartCoroutine(RangedAfter());
 			}

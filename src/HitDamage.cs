@@ -343,9 +343,9 @@ public class HitDamage : MonoBehaviour
 		// Offsets the number along z by distance so it sits off the enemy sprite.
 		Vector3 v3 = transform.position;
 		v3.z = v3.z + distance;
-		// The prefab is read after the delay, so a hit within 0.1 s can change which number
-		// spawns.
+		// The prefab is read before the delay, so a later hit cannot change which number spawns.
+		GameObject number = hitDamage;
 		yield return new WaitForSeconds(0.1f);
-		GameObject hitdamageind = (GameObject)Instantiate(hitDamage, v3, transform.rotation);
+		GameObject hitdamageind = (GameObject)Instantiate(number, v3, transform.rotation);
 	}
 }

@@ -239,13 +239,15 @@ public class MechBoss : MonoBehaviour
 		layerMask = ~layerMask;
 		// Each hitDetect starts immediately and runs up to its first yield before the next Raycast
 		// overwrites Hit1. Each one therefore reads the hit from its own ray.
-		if(Physics.Raycast(rayPositionUp, DirectionRay1, out Hit1, range))
+		if(Physics.Raycast(rayPositionUp, DirectionRay1, out Hit1, range, layerMask))
 			StartCoroutine(hitDetect());
-		if(Physics.Raycast(rayPositionDown, DirectionRay1, out Hit1, range))
+		if(Physics.Raycast(rayPositionDown, DirectionRay1, out Hit1, range, layerMask))
 			StartCoroutine(hitDetect());
-		if(Physics.Raycast(rayPositionDown2, DirectionRay1, out Hit1, range))
+		if(Physics.Raycast(rayPositionDown2, DirectionRay1, out Hit1, range, layerMask))
 			StartCoroutine(hitDetect());
-		if(Physics.Raycast(rayPositionDown3, DirectionRay1, out Hit1, range))
+		if(Physics.Raycast(rayPositionDown3, DirectionRay1, out Hit1, range, layerMask))
+			StartCoroutine(hitDetect());
+		if(Physics.Raycast(rayPosition, DirectionRay1, out Hit1, range, layerMask))
 			StartCoroutine(hitDetect());
 	}
 	

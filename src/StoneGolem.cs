@@ -267,19 +267,19 @@ public class StoneGolem : MonoBehaviour
 
         // Each StartCoroutine runs hitDetect at once up to its yield, before the next Raycast
         // overwrites Hit1.
-        if (Physics.Raycast(rayPositionUp, DirectionRay1, out Hit1, range))
+        if (Physics.Raycast(rayPositionUp, DirectionRay1, out Hit1, range, layerMask))
             StartCoroutine(hitDetect());
 
-        if (Physics.Raycast(rayPositionDown, DirectionRay1, out Hit1, range))
+        if (Physics.Raycast(rayPositionDown, DirectionRay1, out Hit1, range, layerMask))
             StartCoroutine(hitDetect());
 
-        if (Physics.Raycast(rayPositionDown2, DirectionRay1, out Hit1, range))
+        if (Physics.Raycast(rayPositionDown2, DirectionRay1, out Hit1, range, layerMask))
             StartCoroutine(hitDetect());
 
-        if (Physics.Raycast(rayPositionDown3, DirectionRay1, out Hit1, range))
+        if (Physics.Raycast(rayPositionDown3, DirectionRay1, out Hit1, range, layerMask))
             StartCoroutine(hitDetect());
 
-        if (Physics.Raycast(rayPosition, DirectionRay1, out Hit1, range))
+        if (Physics.Raycast(rayPosition, DirectionRay1, out Hit1, range, layerMask))
             StartCoroutine(hitDetect());
     }
 

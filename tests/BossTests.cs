@@ -9,8 +9,7 @@ public class BossTests : Level
 	public BossTests() { sfx = Sfx(); }
 
 	// A boss at x 10 with its GolemHealth, its BossScanner child three units wide, and targets at the
-	// given x, the third and fourth two units off the lane. The MechBoss casts no ray along its own z,
-	// so heroes stand one unit off it.
+	// given x, the third and fourth two units off the lane.
 	static dynamic Boss<T>(float speed, params float[] targets) where T : MonoBehaviour, new()
 	{
 		GameObject owner = Make("Boss", 10);
@@ -119,6 +118,20 @@ public class BossTests : Level
 		hero.transform.position = new Vector3(5, 0, -1);
 		Run(0.1f);
 		Assert.Equal(0, boss.targetScript.player);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void BossRaysPassLayerEightAndHitTheHeroInItsLane(bool mech)
+	{
+		GameObject hero = Hero(1, 8.5f);
+		GameObject excluded = Make("Untagged", 9.2f);
+		excluded.layer = 8;
+		Box(excluded, 0.2f);
+		if (mech) Boss<MechBoss>(0, 20, 20, 20, 20); else Boss<StoneGolem>(0, 20, 20);
+		Run(0.1f);
+		Assert.Equal(90, HealthOf(hero));
 	}
 
 	[Theory]

@@ -107,17 +107,25 @@ public class EnemyTests : Level
 		hero2.transform.position = new Vector3(5.5f, 0, 0);
 		Run(0.04f);
 		Assert.True(enemy.target == hero2.transform);
+		hero1.transform.position = new Vector3(230, 0, 0);
+		hero2.transform.position = new Vector3(240, 0, 0);
+		Run(0.04f);
+		Assert.True(enemy.target == hero1.transform);
 	}
 
 	[Fact]
-	public void EnemyCrowdedByTwoOthersStops()
+	public void EnemyCrowdedByTwoOthersStopsUntilTheyLeave()
 	{
 		Hero(1, 0);
 		EnemyAI enemy = Enemy(5);
-		Enemy(5.3f);
-		Enemy(5.6f);
+		EnemyAI other1 = Enemy(5.3f, 0);
+		EnemyAI other2 = Enemy(5.6f, 0);
 		Run(0.5f);
 		Assert.Equal(5, enemy.transform.position.x);
+		other1.transform.position = new Vector3(50, 0, 0);
+		other2.transform.position = new Vector3(60, 0, 0);
+		Run(0.5f);
+		Assert.True(enemy.transform.position.x < 5);
 	}
 
 	[Theory]

@@ -114,10 +114,14 @@ public class FlowTests : Level
 		Run(0.1f);
 		Assert.False(music.levelMusic.activeSelf);
 		Assert.True(music.bossMusic.activeSelf);
-		Run(57.5f);
+		// One slow frame of two seconds.
+		Host.Frame(2);
+		Run(55.5f);
 		Assert.False(music.bossMusic2.activeSelf);
 		Run(0.5f);
 		Assert.True(music.bossMusic2.activeSelf);
+		Assert.False(music.bossMusic.activeSelf);
+		Run(1);
 		Assert.False(music.bossMusic.activeSelf);
 	}
 

@@ -41,6 +41,7 @@ namespace UnityEngine
 		// The clock is kept in double so that frames at a tiny timeScale still advance it.
 		internal static double clock;
 		public static float timeScale = 1;
+		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get; internal set; }
 		public static float time { get { return (float)clock; } }
 	}

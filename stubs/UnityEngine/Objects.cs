@@ -55,6 +55,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		public string tag = "Untagged";
+		public int layer;
 		internal bool active = true;
 		internal bool kept;
 		internal readonly List<Component> components = new List<Component>();

@@ -82,13 +82,13 @@ namespace UnityEngine
 
 		static BoxCollider[] Boxes() { return Host.Live().SelectMany(o => o.GetComponents<BoxCollider>()).Where(c => c.enabled).ToArray(); }
 
-		// The nearest enabled collider that the ray enters within maxDistance; one that holds the
-		// origin is not hit.
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		// The nearest enabled collider on a layer in layerMask that the ray enters within
+		// maxDistance; one that holds the origin is not hit.
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~0)
 		{
 			hitInfo = new RaycastHit();
 			direction = direction / direction.magnitude;
-			foreach (BoxCollider box in Boxes())
+			foreach (BoxCollider box in Boxes().Where(b => (layerMask >> b.gameObject.layer & 1) != 0))
 			{
 				float distance = box.Contains(origin) ? -1 : box.Entry(origin, direction);
 				if (distance >= 0 && distance <= maxDistance)

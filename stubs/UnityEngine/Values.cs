@@ -72,6 +72,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Infinity = float.PositiveInfinity;
+
 		public static float PingPong(float t, float length)
 		{
 			float repeated = t - (float)System.Math.Floor(t / (length * 2)) * length * 2;
