@@ -104,7 +104,6 @@ public class EnemyAI : MonoBehaviour {
 	
 	public void Update () 
 	{
-		var stopAtTwo = true;
 		// OverlapSphere also returns this enemy's own collider. Each Enemy-tagged hit adds 0.5, so
 		// enemies == 1 means two tagged colliders; above 1, movement stops, and at 1 or less it
 		// resumes.
@@ -166,13 +165,13 @@ public class EnemyAI : MonoBehaviour {
 		else
 			twoAlive = false;
 		
-		if(twoAlive == stopAtTwo) 
+		if(twoAlive == true) 
 		{
 			// low guards the scaling so it runs once per change. Multiplying on entering two-alive
 			// and dividing on leaving restores the base value. For example, speed 2 with
 			// multiplier 1.5 gives 3, then back to 2. A multiplier of 0 would zero the stats, and
 			// dividing by 0 would then give NaN.
-			if(low == stopAtTwo)
+			if(low == true)
 			{
 				low = false;
 				speed = speed *= twoplayerMulti;
@@ -225,7 +224,7 @@ public class EnemyAI : MonoBehaviour {
 				if(animator.GetBool("Death") == false)
 				{
 					animator.Play("IDLE");
-					if(canAttack == stopAtTwo)
+					if(canAttack == true)
 					{
 						canAttack = false;
 						StartCoroutine(Attack());
@@ -238,21 +237,21 @@ public class EnemyAI : MonoBehaviour {
 			if(Vector3.Distance(this.transform.position, target.position) >= MinDist)
 				if(animator.GetBool("Anim") == false)
 					if(animator.GetBool("Death") == false)
-						if(canMove == stopAtTwo)
+						if(canMove == true)
 						{
 						this.transform.position = Vector3.MoveTowards(this.transform.position, target.position, step);
 						animator.Play("WALK");
 						}
 		
 		//Ranged
-		if(canShoot == stopAtTwo)
+		if(canShoot == true)
 		{
 			// canShoot is cleared at the start of Ranged and never set again, so each ranged enemy
 			// fires at most one shot.
 			Sight = 8;
 			if(Vector3.Distance(this.transform.position, target.position) <= Sight)
 				if(animator.GetBool("Death") == false)
-					if(canShoot == stopAtTwo)
+					if(canShoot == true)
 							StartCoroutine(Ranged());
 		}
 		
@@ -263,7 +262,7 @@ public class EnemyAI : MonoBehaviour {
 				DirectionRay1 = transform.TransformDirection(Vector3.right);
 			}
 		
-		if(frontAttack == stopAtTwo)
+		if(frontAttack == true)
 			if(animator.GetBool("Death") == false)
 			{
 				transform.localScale = left;
@@ -346,13 +345,11 @@ public class EnemyAI : MonoBehaviour {
 	
 	public IEnumerator hitDetect () 
 	{
-		var stopAtTwo = true;
-		
 	// Unshielded hits deal damage. Shielded hits deal damage only when the target faces away from
 	// the enemy; otherwise the target is knocked back and a block sound plays.
 	if(Hit1.collider.gameObject.tag == "Player")
 	{
-		if(!shieldOn && frontAttack == stopAtTwo)
+		if(!shieldOn && frontAttack == true)
 			if(playerhit == false)
 			{
 				Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
@@ -366,25 +363,25 @@ public class EnemyAI : MonoBehaviour {
 				Hit1.collider.gameObject.SendMessage("knockright", SendMessageOptions.DontRequireReceiver);
 			}
 	
-		if(frontAttack == stopAtTwo && facingRight == false)
-			if(shieldOn == stopAtTwo)
+		if(frontAttack == true && facingRight == false)
+			if(shieldOn == true)
 				if(playerhit == false)
 				{
 					Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
 					Hit1.collider.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
 				}
 	
-		if(frontAttack == false && facingRight == stopAtTwo)
-			if(shieldOn == stopAtTwo)
+		if(frontAttack == false && facingRight == true)
+			if(shieldOn == true)
 				if(playerhit == false)
 				{
 					Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
 					Hit1.collider.gameObject.SendMessage("knockright", SendMessageOptions.DontRequireReceiver);
 				}
 	
-		if(frontAttack == stopAtTwo)
-			if(shieldOn == stopAtTwo)
-				if(facingRight == stopAtTwo)
+		if(frontAttack == true)
+			if(shieldOn == true)
+				if(facingRight == true)
 					if(playerhit == false)
 					{
 						Hit1.collider.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
@@ -392,7 +389,7 @@ public class EnemyAI : MonoBehaviour {
 					}
 	
 		if(frontAttack == false)
-			if(shieldOn == stopAtTwo)
+			if(shieldOn == true)
 				if(facingRight == false)
 					if(playerhit == false)
 					{
@@ -403,7 +400,7 @@ public class EnemyAI : MonoBehaviour {
 	
 	if(Hit1.collider.gameObject.tag == "Player2")
 	{
-		if(!shieldOn2 && frontAttack == stopAtTwo)
+		if(!shieldOn2 && frontAttack == true)
 			if(playerhit == false)
 			{
 				Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
@@ -417,25 +414,25 @@ public class EnemyAI : MonoBehaviour {
 				Hit1.collider.gameObject.SendMessage("knockright", SendMessageOptions.DontRequireReceiver);
 			}
 	
-		if(frontAttack == stopAtTwo && facingRight2 == false)
-			if(shieldOn2 == stopAtTwo)
+		if(frontAttack == true && facingRight2 == false)
+			if(shieldOn2 == true)
 				if(playerhit == false)
 				{
 					Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
 					Hit1.collider.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
 				}
 	
-		if(frontAttack == false && facingRight2 == stopAtTwo)
-			if(shieldOn2 == stopAtTwo)
+		if(frontAttack == false && facingRight2 == true)
+			if(shieldOn2 == true)
 				if(playerhit == false)
 				{
 					Hit1.collider.gameObject.SendMessage("ApplyDamage",damage, SendMessageOptions.DontRequireReceiver);
 					Hit1.collider.gameObject.SendMessage("knockright", SendMessageOptions.DontRequireReceiver);
 				}
 	
-		if(frontAttack == stopAtTwo)
-			if(shieldOn2 == stopAtTwo)
-				if(facingRight2 == stopAtTwo)
+		if(frontAttack == true)
+			if(shieldOn2 == true)
+				if(facingRight2 == true)
 					if(playerhit == false)
 					{
 						Hit1.collider.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
@@ -443,7 +440,7 @@ public class EnemyAI : MonoBehaviour {
 					}
 	
 		if(frontAttack == false)
-			if(shieldOn2 == stopAtTwo)
+			if(shieldOn2 == true)
 				if(facingRight2 == false)
 					if(playerhit == false)
 					{
@@ -456,7 +453,7 @@ public class EnemyAI : MonoBehaviour {
 	{
 		SFX.SendMessage("Block", SendMessageOptions.DontRequireReceiver);
 		
-		if(frontAttack == stopAtTwo)
+		if(frontAttack == true)
 				if(playerhit == false)
 					target.gameObject.SendMessage("knockleft", SendMessageOptions.DontRequireReceiver);
 		
@@ -476,7 +473,6 @@ public class EnemyAI : MonoBehaviour {
 
 	public IEnumerator Ranged () 
 	{
-		var stopAtTwo = true;
 		canShoot = false;
 		
 		if(animator.GetBool("Death") == false)
@@ -491,7 +487,7 @@ public class EnemyAI : MonoBehaviour {
 			Transform bullet = Instantiate(bulletPrefab, myMuzzle.transform.position + Vector3.up, Quaternion.identity) as Transform;	
 			Physics.IgnoreCollision(bullet.GetComponent<Collider>(), gameObject.GetComponent<Collider>());
 			
-			if(frontAttack == stopAtTwo)
+			if(frontAttack == true)
 			{
 				// The force is scaled by the fixed physics step, so the bullet speed does not
 				// change with the frame rate.

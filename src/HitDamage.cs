@@ -94,7 +94,6 @@ public class HitDamage : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool hitTrue = true;
 		// Player settings and attack values are re-read every frame so the shown number matches
 		// the current attack stats.
 		players = PlayerPrefs.GetFloat("players");
@@ -115,7 +114,7 @@ public class HitDamage : MonoBehaviour
 		}
 		// While hit is true the colour ping-pongs between A and B; Flash resets it to Clear
 		// afterwards.
-		if (hit == hitTrue)
+		if (hit == true)
 		{
 			spriteRenderer.color = Color.Lerp(A, B, Mathf.PingPong(Time.time * speed, 1));
 		}

@@ -285,28 +285,26 @@ public class StoneGolem : MonoBehaviour
 
     public IEnumerator hitDetect()
     {
-        bool x = true;
-
         // Hit1 is shared by every ray, but this coroutine reads it before its first yield, so it
         // sees the hit from the raycast that started it.
         if (Hit1.collider.gameObject.tag == "Player")
         {
-            if (shieldOn == false && frontAttack == x && !playerhit)
+            if (shieldOn == false && frontAttack == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
             }
-            if (frontAttack == x && facingRight == false && shieldOn == x && !playerhit)
+            if (frontAttack == true && facingRight == false && shieldOn == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
             }
-            if (frontAttack == false && facingRight == x && shieldOn == x && !playerhit)
+            if (frontAttack == false && facingRight == true && shieldOn == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
             }
-            if (frontAttack == x && shieldOn == x && facingRight == x && !playerhit)
+            if (frontAttack == true && shieldOn == true && facingRight == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
@@ -315,22 +313,22 @@ public class StoneGolem : MonoBehaviour
 
         if (Hit1.collider.gameObject.tag == "Player2")
         {
-            if (shieldOn2 == false && frontAttack == x && !playerhit)
+            if (shieldOn2 == false && frontAttack == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
             }
-            if (frontAttack == x && facingRight2 == false && shieldOn2 == x && !playerhit)
+            if (frontAttack == true && facingRight2 == false && shieldOn2 == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
             }
-            if (frontAttack == false && facingRight2 == x && shieldOn2 == x && !playerhit)
+            if (frontAttack == false && facingRight2 == true && shieldOn2 == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
             }
-            if (frontAttack == x && shieldOn2 == x && facingRight2 == x && !playerhit)
+            if (frontAttack == true && shieldOn2 == true && facingRight2 == true && !playerhit)
             {
                 Hit1.collider.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
                 Hit1.collider.gameObject.SendMessage("farleft", SendMessageOptions.DontRequireReceiver);
