@@ -50,7 +50,7 @@ public class EnemyAI : MonoBehaviour {
 	private UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
 	private float minDistance;
 	private Transform closest;
-	private object hitColliders;
+	private Collider[] hitColliders;
 	public Vector3 center;
 	private float enemies;
 	private float radius = 1f;
@@ -174,8 +174,8 @@ public class EnemyAI : MonoBehaviour {
 			if(low == true)
 			{
 				low = false;
-				speed = speed *= twoplayerMulti;
-				damage = damage *= twoplayerMulti;
+				speed *= twoplayerMulti;
+				damage *= twoplayerMulti;
 			}
 		}
 		
@@ -184,8 +184,8 @@ public class EnemyAI : MonoBehaviour {
 			if(low == false)
 			{
 				low = true;	
-				speed = speed /= twoplayerMulti;
-				damage = damage /= twoplayerMulti;
+				speed /= twoplayerMulti;
+				damage /= twoplayerMulti;
 			}
 		}
 		
@@ -321,7 +321,7 @@ public class EnemyAI : MonoBehaviour {
 	}
 	
 	public void Scan(){ 
-	   foreach (Collider c in (IEnumerable)hitColliders) {
+	   foreach (Collider c in hitColliders) {
 	       if(c.gameObject.tag == "Enemy") enemies += .5f;
 	   }
 	}

@@ -9,7 +9,6 @@ public class Follow : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Vector3 temp = target.position;
-		transform.position = temp;
+		transform.position = target.position;
 	}
 }

@@ -234,12 +234,9 @@ public class Health : MonoBehaviour
 		}
 		// Colliders are turned off so the corpse no longer blocks or takes hits.
 		BoxCollider[] myColliders = gameObject.GetComponents<BoxCollider>();
-		var colliders = myColliders;
-		var colliderCount = colliders.Length;
-		for (int i = 0; i < colliderCount; i++)
+		for (int i = 0; i < myColliders.Length; i++)
 		{
-			var col = colliders[i];
-			col.enabled = false;
+			myColliders[i].enabled = false;
 		}
 		if (!(boss))
 		{

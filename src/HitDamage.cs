@@ -345,6 +345,6 @@ public class HitDamage : MonoBehaviour
 		// The prefab is read before the delay, so a later hit cannot change which number spawns.
 		GameObject number = hitDamage;
 		yield return new WaitForSeconds(0.1f);
-		GameObject hitdamageind = (GameObject)Instantiate(number, v3, transform.rotation);
+		Instantiate(number, v3, transform.rotation);
 	}
 }

@@ -18,11 +18,11 @@ public class Introduction : MonoBehaviour {
 		// Follows the camera's x, one unit left normally and two left while powerup is set (camera
 		// at 10 gives 9 or 8).
 		if(!powerup) {
-			transform.position =  new Vector3(player.transform.position.x + -1, transform.position.y, transform.position.z);
+			transform.position =  new Vector3(player.transform.position.x - 1, transform.position.y, transform.position.z);
 		}
 		
 		if(powerup == true) {
-			transform.position = new Vector3(player.transform.position.x + -2, transform.position.y, transform.position.z);
+			transform.position = new Vector3(player.transform.position.x - 2, transform.position.y, transform.position.z);
 		}
 	}
 	

@@ -111,8 +111,7 @@ public class StoneGolem : MonoBehaviour
 
         // This is the distance per second over the last frame. On the first frame lastPos is still
         // zero, so the value is off.
-        Vector3 curPos = boss.position;
-        Vector3 delta = curPos - lastPos;
+        Vector3 delta = boss.position - lastPos;
         lastPos = boss.position;
         bossVel = delta / Time.deltaTime;
 

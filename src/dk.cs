@@ -11,8 +11,7 @@ public class dk : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-	GameObject PauseMenu = null;
-		PauseMenu = GameObject.FindGameObjectWithTag("Pause");
+	GameObject PauseMenu = GameObject.FindGameObjectWithTag("Pause");
 		// Placed once, distance to the right of the object tagged "Pause", and not moved again.
 		transform.position =  new Vector3(PauseMenu.transform.position.x + distance, transform.position.y, transform.position.z);
 	}
