@@ -47,7 +47,7 @@ public class EnemyAI : MonoBehaviour {
 	private bool player2alive;
 	private bool twoAlive;
 	private bool low = true;
-	private UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
+	private UnityScript.Lang.Array heroes = new UnityScript.Lang.Array();
 	private float minDistance;
 	private Transform closest;
 	private Collider[] hitColliders;
@@ -76,10 +76,10 @@ public class EnemyAI : MonoBehaviour {
 		{
 			Hero2 = GameObject.FindGameObjectWithTag("Player2");
 			player2alive = true;
-			// arr ends up holding Hero at index 0 and Hero2 at index 1. It is filled only in co-op
+			// heroes ends up holding Hero at index 0 and Hero2 at index 1. It is filled only in co-op
 			// and only read when players == 2.
-			arr.Push(Hero);
-			arr[1] = Hero2;
+			heroes.Push(Hero);
+			heroes[1] = Hero2;
 		}
 		
 		if(players == 1 && firstPlayer == 1)
@@ -141,10 +141,10 @@ public class EnemyAI : MonoBehaviour {
 				{
 					// minDistance is reset each frame, so the target is the nearer hero now.
 					minDistance = Mathf.Infinity;
-					foreach(GameObject i in arr){
-						var dist = Vector3.Distance(gameObject.transform.position, i.transform.position);
+					foreach(GameObject hero in heroes){
+						var dist = Vector3.Distance(gameObject.transform.position, hero.transform.position);
 						if(dist < minDistance){
-						closest = i.transform;
+						closest = hero.transform;
 						minDistance = dist;
 						}
 					}

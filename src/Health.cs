@@ -57,23 +57,23 @@ public class Health : MonoBehaviour
 		if ((players == 2) || (firstPlayer == 1))
 		{
 			Hero = GameObject.FindGameObjectWithTag("Player");
-			Attack p1 = (Attack)Hero.GetComponent(typeof(Attack));
-			LightHit = p1.LightHit;
-			StrongHit = p1.StrongHit;
-			PistolHit = p1.PistolHit;
+			Attack attack1 = (Attack)Hero.GetComponent(typeof(Attack));
+			LightHit = attack1.LightHit;
+			StrongHit = attack1.StrongHit;
+			PistolHit = attack1.PistolHit;
 		}
 		if ((players == 2) || (firstPlayer == 2))
 		{
 			Hero2 = GameObject.FindGameObjectWithTag("Player2");
-			Attack2 p12 = (Attack2)Hero2.GetComponent(typeof(Attack2));
-			PlayerHeath2 p13 = (PlayerHeath2)Hero2.GetComponent(typeof(PlayerHeath2));
+			Attack2 attack2 = (Attack2)Hero2.GetComponent(typeof(Attack2));
+			PlayerHeath2 hero2Health = (PlayerHeath2)Hero2.GetComponent(typeof(PlayerHeath2));
 			// Player 2's hit values are refreshed only while player 2 is alive, so they keep their
 			// last values otherwise.
-			if (!(p13.health <= 0))
+			if (!(hero2Health.health <= 0))
 			{
-				LightHit2 = p12.LightHit;
-				StrongHit2 = p12.StrongHit;
-				PistolHit2 = p12.PistolHit;
+				LightHit2 = attack2.LightHit;
+				StrongHit2 = attack2.StrongHit;
+				PistolHit2 = attack2.PistolHit;
 			}
 		}
 		// dead makes Death start once even though health stays at or below zero.

@@ -100,17 +100,17 @@ public class HitDamage : MonoBehaviour
 		firstPlayer = PlayerPrefs.GetFloat("firstPlayer");
 		if ((players == 2) || (firstPlayer == 1))
 		{
-			Attack p1 = (Attack)Hero.GetComponent(typeof(Attack));
-			LightHit = p1.LightHit;
-			StrongHit = p1.StrongHit;
-			PistolHit = p1.PistolHit;
+			Attack attack1 = (Attack)Hero.GetComponent(typeof(Attack));
+			LightHit = attack1.LightHit;
+			StrongHit = attack1.StrongHit;
+			PistolHit = attack1.PistolHit;
 		}
 		if ((players == 2) || (firstPlayer == 2))
 		{
-			Attack2 p12 = (Attack2)Hero2.GetComponent(typeof(Attack2));
-			LightHit2 = p12.LightHit;
-			StrongHit2 = p12.StrongHit;
-			PistolHit2 = p12.PistolHit;
+			Attack2 attack2 = (Attack2)Hero2.GetComponent(typeof(Attack2));
+			LightHit2 = attack2.LightHit;
+			StrongHit2 = attack2.StrongHit;
+			PistolHit2 = attack2.PistolHit;
 		}
 		// While hit is true the colour ping-pongs between A and B; Flash resets it to Clear
 		// afterwards.
